@@ -1,0 +1,10 @@
+namespace wr_DBPSRU1
+{
+    public class DB_MIS2_WS : DB_SQLServer_WS
+    {
+        public DB_MIS2_WS()
+        {
+            setClass("WS_JALVORO1", "DB_MIS2");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace wr_DBPSRU1
+{
+    public class DB_MIS56_WS : DB_SQLServer2_WS
+    {
+        public DB_MIS56_WS()
+        {
+            setClass("WS_JALVORO1", "DB_MIS0", "Mis56");
+        }
+    }
+}
