@@ -195,6 +195,9 @@ namespace wr_DBPSRU1.WS_JALVORO1 {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
+    public delegate void Port00CompletedEventHandler(object sender, Port00CompletedEventArgs e);
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class Port00CompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
@@ -215,6 +218,9 @@ namespace wr_DBPSRU1.WS_JALVORO1 {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
+    public delegate void Port10CompletedEventHandler(object sender, Port10CompletedEventArgs e);
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class Port10CompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
@@ -233,6 +239,9 @@ namespace wr_DBPSRU1.WS_JALVORO1 {
             }
         }
     }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
+    public delegate void Port20CompletedEventHandler(object sender, Port20CompletedEventArgs e);
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.3056.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
