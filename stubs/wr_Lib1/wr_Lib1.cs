@@ -1,7 +1,6 @@
 // Stand-in for the maker's wr_Lib1 library (not served anywhere): only the members that
 // wr_DBPSRU1 calls, doing the real work with the framework's own compression, cipher and serializer.
 using System;
-using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
