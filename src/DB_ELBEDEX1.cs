@@ -561,17 +561,19 @@ namespace wr_DBPSRU1 {
 		public String RTF64(String b64)
 		{
 			wr_Zip1 wZ1 = new wr_Zip1(new AllowDLL().getKey1());
-			RichTextBox rtf1 = new RichTextBox();
-			rtf1.Rtf = wZ1.ConvertByteArrayToString(wZ1.String64ToByteArray(b64));
-			return(rtf1.Text);
+			using (RichTextBox rtf1 = new RichTextBox()) {
+				rtf1.Rtf = wZ1.ConvertByteArrayToString(wZ1.String64ToByteArray(b64));
+				return(rtf1.Text);
+			}
 		}
 
 		public String RTF64z(String b64)
 		{
 			wr_Zip1 wZ1 = new wr_Zip1(new AllowDLL().getKey1());
-			RichTextBox rtf1 = new RichTextBox();
-			rtf1.Rtf = wZ1.DecompressString(System.Convert.FromBase64String(b64));
-			return(rtf1.Text);
+			using (RichTextBox rtf1 = new RichTextBox()) {
+				rtf1.Rtf = wZ1.DecompressString(System.Convert.FromBase64String(b64));
+				return(rtf1.Text);
+			}
 		}
 
 		public String ZipString64(String b64)

@@ -51,7 +51,7 @@ namespace wr_DBPSRU1
                     }
                     catch
                     {
-
+                        dsReturn = new DataSet();
                     }
                 }
             }
@@ -87,7 +87,7 @@ namespace wr_DBPSRU1
                     }
                     catch
                     {
-
+                        dsReturn = new DataSet();
                     }
                 }
             }
@@ -108,11 +108,12 @@ namespace wr_DBPSRU1
                     {
                         byte[] byteReader = new byte[0];
 
-                        FileStream fStreamReader = new FileStream(cTempFile, FileMode.Open, FileAccess.Read);
-                        long iFileLengthReader = fStreamReader.Length;
-                        byteReader = new byte[iFileLengthReader];
-                        int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
-                        fStreamReader.Close();
+                        using (FileStream fStreamReader = new FileStream(cTempFile, FileMode.Open, FileAccess.Read))
+                        {
+                            long iFileLengthReader = fStreamReader.Length;
+                            byteReader = new byte[iFileLengthReader];
+                            int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
+                        }
 
                         byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(cCPU);
 
@@ -139,10 +140,10 @@ namespace wr_DBPSRU1
                 }
                 catch
                 {
-
+                    dsReturn = new DataSet();
                 }
             }
-            else
+            if (dsReturn.Tables.Count == 0)
             {
                 wr_WS1 wr = new wr_WS1();
                 ArrayList aWhereP = new ArrayList();
@@ -172,9 +173,10 @@ namespace wr_DBPSRU1
                             {
                                 byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
 
-                                FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create);
-                                fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
-                                fStreamWriter.Close();
+                                using (FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create))
+                                {
+                                    fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
+                                }
 
                             }
                             catch
@@ -185,7 +187,7 @@ namespace wr_DBPSRU1
                         }
                         catch
                         {
-
+                            dsReturn = new DataSet();
                         }
                     }
                 }
@@ -207,11 +209,12 @@ namespace wr_DBPSRU1
                     {
                         byte[] byteReader = new byte[0];
 
-                        FileStream fStreamReader = new FileStream(cTempFile, FileMode.Open, FileAccess.Read);
-                        long iFileLengthReader = fStreamReader.Length;
-                        byteReader = new byte[iFileLengthReader];
-                        int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
-                        fStreamReader.Close();
+                        using (FileStream fStreamReader = new FileStream(cTempFile, FileMode.Open, FileAccess.Read))
+                        {
+                            long iFileLengthReader = fStreamReader.Length;
+                            byteReader = new byte[iFileLengthReader];
+                            int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
+                        }
 
                         byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(cCPU);
 
@@ -238,10 +241,10 @@ namespace wr_DBPSRU1
                 }
                 catch
                 {
-
+                    dsReturn = new DataSet();
                 }
             }
-            else
+            if (dsReturn.Tables.Count == 0)
             {
                 wr_WS1 wr = new wr_WS1();
                 ArrayList aWhereP = new ArrayList();
@@ -271,9 +274,10 @@ namespace wr_DBPSRU1
                             {
                                 byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
 
-                                FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create);
-                                fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
-                                fStreamWriter.Close();
+                                using (FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create))
+                                {
+                                    fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
+                                }
 
                             }
                             catch
@@ -283,7 +287,7 @@ namespace wr_DBPSRU1
                         }
                         catch
                         {
-
+                            dsReturn = new DataSet();
                         }
                     }
                 }
@@ -311,6 +315,7 @@ namespace wr_DBPSRU1
             }
             catch
             {
+                nReturn = -1;
             }
             return nReturn;
         }
@@ -330,6 +335,7 @@ namespace wr_DBPSRU1
             }
             catch
             {
+                nReturn = -1;
             }
             return nReturn;
         }
@@ -351,6 +357,7 @@ namespace wr_DBPSRU1
             }
             catch
             {
+                nReturn = -1;
             }
             return nReturn;
         }

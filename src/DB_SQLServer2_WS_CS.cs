@@ -40,6 +40,7 @@ namespace wr_DBPSRU1 {
 						}
 					}
 					catch {
+						ds = new System.Data.DataSet();
 					}
 				}
 			}
@@ -65,6 +66,7 @@ namespace wr_DBPSRU1 {
 						}
 					}
 					catch {
+						ds = new System.Data.DataSet();
 					}
 				}
 			}
@@ -80,11 +82,11 @@ namespace wr_DBPSRU1 {
 					String ans = "";
 					try {
 						byte[] _buf = new byte[0];
-						FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read);
-						long nFileLength = fs.Length;
-						_buf = new byte[nFileLength];
-						nFileLength = fs.Read(_buf,0,(int)nFileLength);
-						fs.Close();	
+						using (FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read)) {
+							long nFileLength = fs.Length;
+							_buf = new byte[nFileLength];
+							nFileLength = fs.Read(_buf,0,(int)nFileLength);
+						}
 						byte[] aKey = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(hKey);
 						ans = new wr_Encrypt1(new AllowDLL().getKey1()).DecryptBinString(_buf,aKey);
 					}
@@ -101,9 +103,10 @@ namespace wr_DBPSRU1 {
 					}
 				}
 				catch {
+					ds = new System.Data.DataSet();
 				}
 			}
-			else {
+			if (ds.Tables.Count==0) {
 				wr_WS1 ws1 = new wr_WS1();
 				ArrayList aList = new ArrayList();
 				aList.Add(cStmt);
@@ -120,14 +123,15 @@ namespace wr_DBPSRU1 {
 							}							
 							try {
 								byte[] _tmpData = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(ans,hKey);
-								FileStream fs = new FileStream(cTempFile, FileMode.Create);
-								fs.Write(_tmpData,0,_tmpData.Length);
-								fs.Close();
+								using (FileStream fs = new FileStream(cTempFile, FileMode.Create)) {
+									fs.Write(_tmpData,0,_tmpData.Length);
+								}
 							}
 							catch {
 							}
 						}
 						catch {
+							ds = new System.Data.DataSet();
 						}
 					}
 				}
@@ -144,11 +148,11 @@ namespace wr_DBPSRU1 {
 					String ans = "";
 					try {
 						byte[] _buf = new byte[0];
-						FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read);
-						long nFileLength = fs.Length;
-						_buf = new byte[nFileLength];
-						nFileLength = fs.Read(_buf,0,(int)nFileLength);
-						fs.Close();	
+						using (FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read)) {
+							long nFileLength = fs.Length;
+							_buf = new byte[nFileLength];
+							nFileLength = fs.Read(_buf,0,(int)nFileLength);
+						}
 						byte[] aKey = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(hKey);
 						ans = new wr_Encrypt1(new AllowDLL().getKey1()).DecryptBinString(_buf,aKey);
 					}
@@ -165,9 +169,10 @@ namespace wr_DBPSRU1 {
 					}
 				}
 				catch {
+					ds = new System.Data.DataSet();
 				}
 			}
-			else {
+			if (ds.Tables.Count==0) {
 				wr_WS1 ws1 = new wr_WS1();
 				ArrayList aList = new ArrayList();
 				aList.Add(xStmt);
@@ -184,14 +189,15 @@ namespace wr_DBPSRU1 {
 							}							
 							try {
 								byte[] _tmpData = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(ans,hKey);
-								FileStream fs = new FileStream(cTempFile, FileMode.Create);
-								fs.Write(_tmpData,0,_tmpData.Length);
-								fs.Close();
+								using (FileStream fs = new FileStream(cTempFile, FileMode.Create)) {
+									fs.Write(_tmpData,0,_tmpData.Length);
+								}
 							}
 							catch {
 							}
 						}
 						catch {
+							ds = new System.Data.DataSet();
 						}
 					}
 				}
@@ -210,6 +216,7 @@ namespace wr_DBPSRU1 {
 				ret = int.Parse(ans);
 			}
 			catch {
+				ret = -1;
 			}
 			return(ret);
 		}
@@ -225,6 +232,7 @@ namespace wr_DBPSRU1 {
 				ret = int.Parse(ans);
 			}
 			catch {
+				ret = -1;
 			}
 			return(ret);
 		}
@@ -240,6 +248,7 @@ namespace wr_DBPSRU1 {
 				ret = int.Parse(ans);
 			}
 			catch {
+				ret = -1;
 			}
 			return(ret);
 		}

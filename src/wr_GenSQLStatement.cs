@@ -5,6 +5,7 @@ using System.Web.Services;
 using System.Xml.Serialization;
 using System.Data.SqlTypes;
 using System.Security;
+using System.Text.RegularExpressions;
 
 namespace wr_DBPSRU1
 {
@@ -40,7 +41,7 @@ namespace wr_DBPSRU1
 		public wr_GenSQLStatement(int nPara)
 		{
 			Statements    = new ArrayList();
-			aPara         = new ArrayList(nPara);
+			aPara         = new ArrayList(new Object[nPara]);
 			aCreateField  = new ArrayList();
 			aCreateValue  = new ArrayList();
 			InitRunning();
@@ -144,15 +145,11 @@ namespace wr_DBPSRU1
 						cValue    += ",";
 					}
 					cField        += aCreateField[i].ToString();
-					cVType        = aCreateValue[i].GetType().Name;
+					cVType        = (aCreateValue[i] == null) ? "" : aCreateValue[i].GetType().Name;
 					if(cVType.Equals("Int32") || cVType.Equals("Int16") || cVType.Equals("Int64") || cVType.Equals("Double") || cVType.Equals("Boolean")){
 						cValue    += aCreateValue[i].ToString().Trim();
 					}else{
-						if(aCreateValue[i].ToString().IndexOf("@") == 0 || aCreateValue[i].ToString().IndexOf("'") == 0){
-							cValue +=  aCreateValue[i].ToString();
-						}else{
-							cValue += "'" + aCreateValue[i].ToString().Replace("'", "''") + "'";
-						}
+						cValue    += SQLValue(aCreateValue[i]);
 					}
 				}
 				if(cField.Length > 0){
@@ -174,15 +171,11 @@ namespace wr_DBPSRU1
 					if(i > 0){
 						cValue    += ",";
 					}
-					cVType        = aCreateValue[i].GetType().Name;
+					cVType        = (aCreateValue[i] == null) ? "" : aCreateValue[i].GetType().Name;
 					if(cVType.Equals("Int32") || cVType.Equals("Int16") || cVType.Equals("Int64") || cVType.Equals("Double")){
 						cValue    += aCreateField[i].ToString() + "=" + aCreateValue[i].ToString().Trim();
 					}else{
-						if(aCreateValue[i].ToString().IndexOf("@") == 0 || aCreateValue[i].ToString().IndexOf("'") == 0){
-							cValue    += aCreateField[i].ToString() + "=" + aCreateValue[i].ToString();
-						}else{
-							cValue    += aCreateField[i].ToString() + "='" + aCreateValue[i].ToString().Replace("'", "''") + "'";
-						}
+						cValue    += aCreateField[i].ToString() + "=" + SQLValue(aCreateValue[i]);
 					}
 				}
 				if(cValue.Length > 0){
@@ -212,6 +205,20 @@ namespace wr_DBPSRU1
 		}
 
 		/// <summary>
+		/// SQLValue - a value as SQL: null, a @ name, or one whole quoted literal stands as it is; other text is quoted
+		/// </summary>
+		private String SQLValue(Object oValue)
+		{
+			if(oValue == null){
+				return "null";
+			}
+			if(Regex.IsMatch(oValue.ToString(), "^(@@?\\w+|'([^']|'')*')$")){
+				return oValue.ToString();
+			}
+			return "'" + oValue.ToString().Replace("'", "''") + "'";
+		}
+
+		/// <summary>
 		/// SQL Statement ที่ Add เข้าไป
 		/// </summary>
 		public ArrayList getStatement()
@@ -224,7 +231,7 @@ namespace wr_DBPSRU1
 					try
 					{
 						for(int j=0;j<aPara.Count;j++){
- 							cTemp    = cTemp.Replace("@" + (j+1).ToString().Trim().PadLeft(2, '0'), aPara[j].ToString());
+ 							cTemp    = cTemp.Replace("@" + (j+1).ToString().Trim().PadLeft(2, '0'), (aPara[j] == null || aPara[j] is String) ? SQLValue(aPara[j]) : aPara[j].ToString());
 						}
 					}
 					catch(Exception ex){}

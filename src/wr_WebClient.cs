@@ -28,6 +28,7 @@ namespace wr_DBPSRU1
 						wr_Lib1.Security.wr_Base64 o2	= new wr_Lib1.Security.wr_Base64();
 						cResult	   = o2.ConvertByteArrayToString(o2.Base64Decoder(cResult));
 					}catch(Exception ex){
+						cResult    = "Error: " + ex.Message;
 					}
 				}
 			}
@@ -46,6 +47,7 @@ namespace wr_DBPSRU1
 						wr_Lib1.Security.wr_Base64 o2	= new wr_Lib1.Security.wr_Base64();
 						cResult	   = o2.ConvertByteArrayToString(o2.Base64Decoder(cResult));
 					}catch(Exception ex){
+						cResult    = "Error: " + ex.Message;
 					}
 				}
 			}

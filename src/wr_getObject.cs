@@ -29,7 +29,7 @@ namespace wr_DBPSRU1
 
 		public void setObject(Object obj)
 		{
-			_rType  = _obj.GetType();
+			_rType  = obj.GetType();
 			_obj    = obj;
 		}
 

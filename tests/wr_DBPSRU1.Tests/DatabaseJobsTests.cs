@@ -28,6 +28,10 @@ public class DatabaseJobsTests
         Assert.Equal(0, o1.TablesCount());
         Assert.Equal(0, b1.SQLExecute("create table refused (n int)"));
         Assert.Equal(cKey, UserAuthen.cKey);
+
+        wr_getObject oBind = new wr_getObject("wr_DBPSRU1.DB_MIS1_WS");
+        oBind.setObject(new wr_ArrayParameter(new object[] { "x" }));
+        Assert.Equal(new object[] { "x" }, oBind.runMethod("getArray"));
     }
 
     [Fact]
@@ -72,7 +76,8 @@ public class DatabaseJobsTests
 
         b1.AP_Add("insert into city values ('Phuket')");
         b1.AP_Add("insert into no_such_table values (1)");
-        Assert.Equal(0, b1.SQLExecuteSetAuto());
+        Assert.Equal(-1, b1.SQLExecuteSetAuto());
+        Assert.Equal(-1, b1.SQLExecute("insert into no_such_table values (1)"));
 
         b1.AP_Add("select name from city order by name");
         b1.AP_Add("select count(*) as n from city");
@@ -94,7 +99,7 @@ public class DatabaseJobsTests
         DB_ELBEDEX1 o1 = StandIn.Behind(new DB_ELBEDEX1(), "DB_HR");
         o1.SQLExecute("create table runno (id varchar(10), lastno int)");
         o1.SQLExecute("insert into runno values ('DOC', 0)");
-        o1.SQLExecute("create table doc (docno varchar(10), name varchar(30), qty int)");
+        o1.SQLExecute("create table doc (docno varchar(10), name varchar(30), qty int, note varchar(30))");
         o1.GS_SetRunning("$0", "select id, lastno from runno where id='DOC'", "update runno set lastno=$0 where id='DOC'", 1, 6, 1);
 
         string[] aRun = new string[2];
@@ -103,23 +108,27 @@ public class DatabaseJobsTests
             o1.GS_AddField("docno", "'$0'");
             o1.GS_AddField("name", "@01");
             o1.GS_AddField("qty", "@02");
+            o1.GS_AddField("note", "'t Hooft");
             o1.GS_CreateInsert("doc");
             o1.GS_AddParameter("'Somchai'");
             o1.GS_AddParameter(0);
             o1.GS_SetParameter(1, i + 10);
             aRun[i] = o1.SQLExecuteRun2Auto();
         }
-        o1.GS_AddField("name", "O'Neil");
+        o1.GS_AddField("name", "@01");
+        o1.GS_AddField("note", "'s-Hertogenbosch");
         o1.GS_CreateUpdate("doc", "qty=11");
         o1.GS_CreateDelete("doc", "qty=10");
+        o1.GS_AddParameter("O'Neil");
         Assert.Equal(2, o1.SQLExecuteRunAuto());
 
         Assert.Equal(new string[] { "000001", "000002" }, aRun);
-        Assert.Equal(1, o1.SQLSelect("select d.docno, d.name, d.qty, r.lastno from doc d, runno r"));
+        Assert.Equal(1, o1.SQLSelect("select d.docno, d.name, d.qty, d.note, r.lastno from doc d, runno r"));
         Assert.Equal(1, o1.RowsCount(0));
         Assert.Equal("000002", o1.FieldValue(0, 0, "docno"));
         Assert.Equal(11, o1.FieldValue(0, 0, "qty"));
         Assert.Equal("O'Neil", o1.FieldValue(0, 0, "name"));
+        Assert.Equal("'s-Hertogenbosch", o1.FieldValue(0, 0, "note"));
         Assert.Equal(3, o1.FieldValue(0, 0, "lastno"));
 
         o1.GS_AddStatement("insert into no_such_table values ('$0')");
@@ -151,6 +160,20 @@ public class DatabaseJobsTests
         Assert.Equal("first", b1.FieldValue(0, 0, 0));
         b1.SQLSelect("select title from edoc");
         Assert.Equal("changed", b1.FieldValue(0, 0, 0));
+
+        // A cache file that can't be read is asked for again and written anew.
+        foreach (string cClass in new string[] { "DB_TABIAN", "DB_MIS58" })
+        {
+            DatabaseBridge b2 = StandIn.Behind(new DatabaseBridge(), cClass);
+            string cBad = Path.Combine(si.cData, cClass + ".tmp");
+            b2.SQLExecute("create table edoc (title varchar(40))");
+            b2.SQLExecute("insert into edoc values ('" + cClass + "')");
+            File.WriteAllText(cBad, "not a cache file");
+
+            Assert.Equal(1, b2.SQLSelectTemp("select title from edoc", cBad));
+            Assert.Equal(cClass, b2.FieldValue(0, 0, 0));
+            Assert.NotEqual("not a cache file", File.ReadAllText(cBad));
+        }
     }
 
     [Fact]
@@ -162,6 +185,7 @@ public class DatabaseJobsTests
         o57.SQLExecute("create table t (db varchar(10))");
         o56.SQLExecute("insert into t values ('56')");
         o57.SQLExecute("insert into t values ('57')");
+        Assert.Equal(-1, o56.SQLExecute("insert into no_such_table values (1)"));
 
         Assert.Equal(1, o56.SQLSelect("select db from t"));
         Assert.Equal(1, o56.RowsCount(0));
@@ -182,7 +206,7 @@ public class DatabaseJobsTests
             Assert.Equal("Error: Can't Connect.", new wr_WS1().Port10("WS_JALVORO1.DB_MIS1", "", "SQLExecute", new ArrayList { "select 1" }));
             Assert.Equal(0, o1.SQLSelect("select 1"));
             Assert.Equal(0, o1.TablesCount());
-            Assert.Equal(0, o1.SQLExecute("create table t (n int)"));
+            Assert.Equal(-1, o1.SQLExecute("create table t (n int)"));
             Assert.Equal("", o1.SQLExecuteRun2("<x/>"));
         }
         finally

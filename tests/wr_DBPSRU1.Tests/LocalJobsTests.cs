@@ -67,4 +67,15 @@ public class LocalJobsTests
         Assert.Equal(xAP, b2.AP_Serialization());
         Assert.Contains("ภาษาไทย", xAP);
     }
+
+    [Fact]
+    public void wr_GenSQLStatement_made_for_a_parameter_count_takes_setParameter()
+    {
+        wr_GenSQLStatement gs = new wr_GenSQLStatement(2);
+        gs.AddStatement("update item set name=@01 where qty=@02");
+        gs.setParameter(0, "'Somsri'");
+        gs.setParameter(1, 5);
+
+        Assert.Equal("update item set name='Somsri' where qty=5", gs.getStatement()[0]);
+    }
 }
