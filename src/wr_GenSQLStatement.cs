@@ -212,10 +212,11 @@ namespace wr_DBPSRU1
 			if(oValue == null){
 				return "null";
 			}
-			if(Regex.IsMatch(oValue.ToString(), "^(@@?\\w+|'([^']|'')*')$")){
-				return oValue.ToString();
+			String cValue = oValue.ToString();
+			if(Regex.IsMatch(cValue, "^(@@?\\w+|'([^']|'')*')$")){
+				return cValue;
 			}
-			return "'" + oValue.ToString().Replace("'", "''") + "'";
+			return "'" + cValue.Replace("'", "''") + "'";
 		}
 
 		/// <summary>
