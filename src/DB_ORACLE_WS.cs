@@ -112,7 +112,7 @@ namespace wr_DBPSRU1
                         {
                             long iFileLengthReader = fStreamReader.Length;
                             byteReader = new byte[iFileLengthReader];
-                            int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
+                            fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
                         }
 
                         byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(cCPU);
@@ -171,11 +171,11 @@ namespace wr_DBPSRU1
 
                             try
                             {
-                                byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
+                                byte[] byteWriter = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
 
                                 using (FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create))
                                 {
-                                    fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
+                                    fStreamWriter.Write(byteWriter, 0, byteWriter.Length);
                                 }
 
                             }
@@ -213,7 +213,7 @@ namespace wr_DBPSRU1
                         {
                             long iFileLengthReader = fStreamReader.Length;
                             byteReader = new byte[iFileLengthReader];
-                            int iRead = fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
+                            fStreamReader.Read(byteReader, 0, ((int)iFileLengthReader));
                         }
 
                         byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(cCPU);
@@ -272,11 +272,11 @@ namespace wr_DBPSRU1
 
                             try
                             {
-                                byte[] byteKeys = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
+                                byte[] byteWriter = new wr_Encrypt1(new AllowDLL().getKey1()).EncryptBinByte(cReturn1, cCPU);
 
                                 using (FileStream fStreamWriter = new FileStream(cTempFile, FileMode.Create))
                                 {
-                                    fStreamWriter.Write(byteKeys, 0, byteKeys.Length);
+                                    fStreamWriter.Write(byteWriter, 0, byteWriter.Length);
                                 }
 
                             }

@@ -85,7 +85,7 @@ namespace wr_DBPSRU1 {
 						using (FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read)) {
 							long nFileLength = fs.Length;
 							_buf = new byte[nFileLength];
-							nFileLength = fs.Read(_buf,0,(int)nFileLength);
+							fs.Read(_buf,0,(int)nFileLength);
 						}
 						byte[] aKey = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(hKey);
 						ans = new wr_Encrypt1(new AllowDLL().getKey1()).DecryptBinString(_buf,aKey);
@@ -151,7 +151,7 @@ namespace wr_DBPSRU1 {
 						using (FileStream fs = new FileStream(cTempFile,FileMode.Open,FileAccess.Read)) {
 							long nFileLength = fs.Length;
 							_buf = new byte[nFileLength];
-							nFileLength = fs.Read(_buf,0,(int)nFileLength);
+							fs.Read(_buf,0,(int)nFileLength);
 						}
 						byte[] aKey = new wr_Encrypt1(new AllowDLL().getKey1()).ConvertStringToByteArray(hKey);
 						ans = new wr_Encrypt1(new AllowDLL().getKey1()).DecryptBinString(_buf,aKey);
