@@ -98,21 +98,21 @@ namespace wr_DBPSRU1
             wr_Zip1 wrz = new wr_Zip1(new AllowDLL().getKey1());
             wr_Encrypt1 wre = new wr_Encrypt1(new AllowDLL().getKey1());
 
-            byte[] aCPU = wre.ConvertStringToByteArray(cKey);
-            byte[] aCPU1 = wre.ConvertStringToByteArray(cKey + cCPU);
+            byte[] aKey = wre.ConvertStringToByteArray(cKey);
+            byte[] aKeyCPU = wre.ConvertStringToByteArray(cKey + cCPU);
 
-            byte[] bb = wre.EncryptBin(wrz.CompressString(cBlock), aCPU);
+            byte[] bBlock = wre.EncryptBin(wrz.CompressString(cBlock), aKey);
 
             try
             {
 
                 WS_Server1 ws = new WS_Server1(cURL);
-                byte[] aReturn = ws.Port10(bb);
+                byte[] aReturn = ws.Port10(bBlock);
                 ws.Dispose();
 
                 try
                 {
-                    cReturn = wrz.DecompressString(wre.DecryptBin(aReturn, aCPU1));
+                    cReturn = wrz.DecompressString(wre.DecryptBin(aReturn, aKeyCPU));
                 }
                 catch
                 {
