@@ -232,7 +232,7 @@ namespace wr_DBPSRU1
 			if(oField.GetType().ToString().Equals("System.String")){
 				try
 				{
-					tFieldLen = (int)ds1.Tables[nTable].Columns[(String) oField].MaxLength;
+					tFieldLen = ds1.Tables[nTable].Columns[(String) oField].MaxLength;
 				}
 				catch(Exception ex){}
 			}else{
